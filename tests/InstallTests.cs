@@ -51,19 +51,21 @@ public class InstallTests
 		Assert.Equal("Data\n\tAdsConnection\n", File.ReadAllText(toolbox));
 	}
 
-	[Fact]
-	public void InstallReplacesTheComponentsButTheCommandBuilder()
+	[Theory]
+	[InlineData("Data\n\tAdsConnection\n")]
+	[InlineData("Other\n")]
+	public void InstallReplacesTheComponentsButTheCommandBuilder(string before)
 	{
-		File.WriteAllText(toolbox, "Data\n\tAdsConnection\n");
+		File.WriteAllText(toolbox, before);
 		Type installerType = Install.GetNestedType("AdsInstaller", BindingFlags.NonPublic);
 		object installer = Activator.CreateInstance(installerType, true);
 		MethodInfo install = installerType.GetMethod("Install");
 
 		install.Invoke(installer, new object[] { "" });
-		Assert.Equal("Data\n\tAdsConnection\n", File.ReadAllText(toolbox));
+		Assert.Equal(before, File.ReadAllText(toolbox));
 
 		install.Invoke(installer, new object[] { typeof(AdsConnection).Assembly.Location });
-		string[] items = File.ReadAllLines(toolbox);
+		string[] items = File.ReadAllLines(toolbox).SkipWhile(line => line != "Data").ToArray();
 		Assert.Equal("Data", items[0]);
 		Assert.Equal(new[] { "\tAdsCommand", "\tAdsConnection", "\tAdsDataAdapter" }, items[1..].Order());
 	}

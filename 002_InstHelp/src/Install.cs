@@ -43,9 +43,9 @@ namespace InstHelp {
                 if (tabActivated != null)
                 {
                     tabActivated.Activate();
-                    // Indexes item 1 with no count check, so a newly added empty tab throws here
-                    // and Main's catch ends the run.
-                    tabActivated.ToolBoxItems.Item(1).Select();
+                    // A newly added Data tab is empty, so item 1 is selected only where there is one.
+                    if (tabActivated.ToolBoxItems.Count > 0)
+                        tabActivated.ToolBoxItems.Item(1).Select();
                     rohvs.ExecuteCommand("View.PropertiesWindow", "");
                 }
                 return tabActivated;
@@ -72,7 +72,7 @@ namespace InstHelp {
             }
             public void InstallUser()
             {
-                RegistryKey rKey = Registry.CurrentUser.OpenSubKey(InstHelp.Install.AssemblyRegKey);
+                using RegistryKey rKey = Registry.CurrentUser.OpenSubKey(InstHelp.Install.AssemblyRegKey);
                 if (rKey != null)
                 {
                     // The key's default value holds the install folder; it must end with a
@@ -85,7 +85,7 @@ namespace InstHelp {
 
             public void InstallAllUser()
             {
-                RegistryKey rKey = Registry.LocalMachine.OpenSubKey(InstHelp.Install.AssemblyRegKey);
+                using RegistryKey rKey = Registry.LocalMachine.OpenSubKey(InstHelp.Install.AssemblyRegKey);
                 if (rKey != null)
                 {
                     string s = (string)rKey.GetValue("");

@@ -109,6 +109,8 @@ namespace EnvDTE
 			this.tabs = tabs;
 		}
 
+		public int Count => items.Count;
+
 		public ToolBoxItem Item(object index) => items[(int)index - 1];
 
 		// Goes over the items as they were when the loop began, so a loop may delete them.
