@@ -7,22 +7,21 @@ namespace InstHelp {
         #region helper class
         private class AdsInstaller {
             private ToolBoxTab GetActivatedToolBoxDataTab() {
-                DTE rohvs = null;
+                DTE dte = null;
                 // Prefers the registered version-specific ProgID; falls back to creating a
                 // DTEClass directly when that ProgID is not registered.
                 System.Type t = System.Type.GetTypeFromProgID("VisualStudio.DTE.7.1");
                 if (t != null) {
-                    object obj = System.Activator.CreateInstance(t, true);
-                    rohvs = (DTE)obj;
+                    dte = (DTE)System.Activator.CreateInstance(t, true);
                 }
                 else
-                    rohvs = new EnvDTE.DTEClass();
+                    dte = new EnvDTE.DTEClass();
 
-                if (rohvs == null)
+                if (dte == null)
                     return null;
 
                 // This GUID selects the toolbox tool window; its Object is cast to ToolBox.
-                Window window = rohvs.Windows.Item("{B1E99781-AB81-11D0-B683-00AA00A3EE26}");
+                Window window = dte.Windows.Item("{B1E99781-AB81-11D0-B683-00AA00A3EE26}");
                 ToolBox tl = (ToolBox)window.Object;
                 ToolBoxTabs tbt = tl.ToolBoxTabs;
                 ToolBoxTab tabActivated = null;
@@ -46,7 +45,7 @@ namespace InstHelp {
                     // A newly added Data tab is empty, so item 1 is selected only where there is one.
                     if (tabActivated.ToolBoxItems.Count > 0)
                         tabActivated.ToolBoxItems.Item(1).Select();
-                    rohvs.ExecuteCommand("View.PropertiesWindow", "");
+                    dte.ExecuteCommand("View.PropertiesWindow", "");
                 }
                 return tabActivated;
             }
